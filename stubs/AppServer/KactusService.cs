@@ -113,7 +113,7 @@ namespace AppServer {
         public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object[] Params, ref object OwnerData) {
             this.Received("AS_GetRecords", ProviderName, Count, Options, CommandText, Params, OwnerData);
             RecsOut = Params.Length;
-            return (ProviderName + " " + CommandText + " " + Text(Params));
+            return (ProviderName + " " + Text(CommandText) + " " + Text(Params));
         }
         
         public object AS_DataRequest(string ProviderName, object[] Data) {
