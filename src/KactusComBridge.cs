@@ -61,11 +61,14 @@ namespace KBiHsidiBD {
         
         /// <summary>
         /// The two values are stored before the channel is built, so a later reconnect uses the
-        /// same endpoint settings. The old channel is replaced without being closed.
+        /// same endpoint settings. The old channel is aborted before it is replaced.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB) {
             this.g_valueA = valueA;
             this.g_valueB = valueB;
+            if ((com != null)) {
+                ((IClientChannel)(com)).Abort();
+            }
             com = new ServiceWrapper<IKactusService>(valueA, valueB).Channel;
         }
         

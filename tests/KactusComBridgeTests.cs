@@ -2,6 +2,8 @@ namespace KBiHsidiBD.Tests {
     using System;
     using System.Collections.Generic;
     using System.IO;
+    using System.Linq;
+    using System.Net.NetworkInformation;
     using System.Runtime.InteropServices;
     using System.ServiceModel;
     using AppServer;
@@ -36,6 +38,10 @@ namespace KBiHsidiBD.Tests {
             return bridge;
         }
         
+        private static int Connections() {
+            return IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections().Count(c => (c.RemoteEndPoint.Port == 18523) && (c.State == TcpState.Established));
+        }
+        
         private void Restart() {
             this.host.Abort();
             this.host = KactusService.Open(Address, Service);
@@ -58,6 +64,14 @@ namespace KBiHsidiBD.Tests {
             string error;
             Assert.Equal(0, this.Connect().ProgramLogin(new object[] { "maria" }, out dataOut, out error));
             Assert.Equal(new object[] { "maria" }, (object[])dataOut);
+        }
+        
+        [Fact]
+        public void SetAppserverAgainReleasesTheOldConnection() {
+            KactusComBridge bridge = this.LoggedIn();
+            int open = Connections();
+            bridge.Set_Appserver(Address, Service);
+            Assert.Equal(open, Connections());
         }
         
         [Fact]
