@@ -52,8 +52,7 @@ namespace KBiHsidiBD {
         private void InicializaServer() {
             this.Set_Appserver(this.g_valueA, this.g_valueB);
             // A login result of 1 counts as failure and its error text is sent back to COM.
-            // ProgramLogin returns 0 on connection or timeout errors, so a failed reconnect does
-            // not throw here and the retry that follows meets the error itself.
+            // ProgramLogin also returns 1 on connection or timeout errors.
             if ((this.ProgramLogin(this.g_data_in, out this.g_data_out, out this.g_Txterror) == 1)) {
                 throw new COMException(this.g_Txterror);
             }
@@ -285,16 +284,16 @@ namespace KBiHsidiBD {
                 throw new COMException(fe.Message);
             }
             catch (CommunicationException ce) {
-                // Connection and timeout errors do not throw here. The method returns 0 with the
-                // exception message, and the output is set to the integer 0.
-                p_data_out = 0;
+                // Connection and timeout errors do not throw here. The method returns 1, the
+                // failure result, with the exception message, and the output is left empty.
+                p_data_out = null;
                 p_txtError = ce.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException te) {
-                p_data_out = 0;
+                p_data_out = null;
                 p_txtError = te.Message;
-                return 0;
+                return 1;
             }
             catch (Exception e) {
                 throw new COMException(e.Message);

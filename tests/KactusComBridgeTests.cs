@@ -182,8 +182,8 @@ namespace KBiHsidiBD.Tests {
             Assert.Equal("P  [x]", records.AS_GetRecords("P", -1, out recsOut, 0, null, ref parameters, ref owner));
             Assert.Contains("inactividad", Assert.Throws<COMException>(() => generic.Generic(new object[] { "a" }, out dataOut)).Message);
             Assert.Contains("inactividad", Assert.Throws<COMException>(() => execute.AS_Execute("P", "", ref parameters, ref owner)).Message);
-            Assert.Equal(0, login.ProgramLogin(new object[] { "maria" }, out dataOut, out error));
-            Assert.Equal(0, dataOut);
+            Assert.Equal(1, login.ProgramLogin(new object[] { "maria" }, out dataOut, out error));
+            Assert.Null(dataOut);
             Assert.NotEmpty(error);
         }
     }
