@@ -26,7 +26,7 @@ namespace KBiHsidiBD {
         /// Channel to the remote service. It stays null until Set_Appserver runs, so any call made
         /// before that ends in a COMException.
         /// </summary>
-        private IKactusService com;
+        private IKactusService service;
         
         /// <summary>
         /// Copy of the last login input, kept so that InicializaServer can log in again with the
@@ -65,10 +65,10 @@ namespace KBiHsidiBD {
         public void Set_Appserver(string valueA, string valueB) {
             this.g_valueA = valueA;
             this.g_valueB = valueB;
-            if ((com != null)) {
-                ((IClientChannel)(com)).Abort();
+            if ((service != null)) {
+                ((IClientChannel)(service)).Abort();
             }
-            com = new ServiceWrapper<IKactusService>(valueA, valueB).Channel;
+            service = new ServiceWrapper<IKactusService>(valueA, valueB).Channel;
         }
         
         private void OnChannelFaulted(object sender, System.EventArgs e) {
@@ -78,7 +78,7 @@ namespace KBiHsidiBD {
             object s_AS_ApplyUpdates;
             object result;
             try {
-                s_AS_ApplyUpdates = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                s_AS_ApplyUpdates = service.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 // A null result is changed to DBNull so the COM client gets an empty variant.
                 result = ((s_AS_ApplyUpdates == null) 
                             ? System.DBNull.Value
@@ -92,7 +92,7 @@ namespace KBiHsidiBD {
                 // Reconnects and retries exactly once. If the retry also throws, the exception
                 // leaves this catch block as it is and is not turned into a COMException.
                 this.InicializaServer();
-                s_AS_ApplyUpdates = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                s_AS_ApplyUpdates = service.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 result = ((s_AS_ApplyUpdates == null) 
                             ? System.DBNull.Value
                             : s_AS_ApplyUpdates);
@@ -100,7 +100,7 @@ namespace KBiHsidiBD {
             }
             catch (TimeoutException) {
                 this.InicializaServer();
-                s_AS_ApplyUpdates = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                s_AS_ApplyUpdates = service.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 result = ((s_AS_ApplyUpdates == null) 
                             ? System.DBNull.Value
                             : s_AS_ApplyUpdates);
@@ -133,7 +133,7 @@ namespace KBiHsidiBD {
             }
             object s_AS_GetRecords;
             try {
-                s_AS_GetRecords = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Paramsreal, ref OwnerData);
+                s_AS_GetRecords = service.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Paramsreal, ref OwnerData);
                 // The client's Params is overwritten with an empty string after every successful
                 // call, so any values the service sends back in Paramsreal are not passed on.
                 Params = "";
@@ -144,13 +144,13 @@ namespace KBiHsidiBD {
             }
             catch (CommunicationException) {
                 this.InicializaServer();
-                s_AS_GetRecords = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Paramsreal, ref OwnerData);
+                s_AS_GetRecords = service.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Paramsreal, ref OwnerData);
                 Params = "";
                 return s_AS_GetRecords;
             }
             catch (TimeoutException) {
                 this.InicializaServer();
-                s_AS_GetRecords = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Paramsreal, ref OwnerData);
+                s_AS_GetRecords = service.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Paramsreal, ref OwnerData);
                 Params = "";
                 return s_AS_GetRecords;
             }
@@ -171,7 +171,7 @@ namespace KBiHsidiBD {
                 Datareal = ((object[])(Data));
             }
             try {
-                return com.AS_DataRequest(ProviderName, Datareal);
+                return service.AS_DataRequest(ProviderName, Datareal);
             }
             catch (FaultException fe) {
                 throw new COMException(fe.Message);
@@ -180,7 +180,7 @@ namespace KBiHsidiBD {
                 // Only a communication failure triggers a reconnect and retry. A timeout is
                 // reported to the client as the fixed inactivity message.
                 this.InicializaServer();
-                return com.AS_DataRequest(ProviderName, Datareal);
+                return service.AS_DataRequest(ProviderName, Datareal);
             }
             catch (TimeoutException e) {
                 throw new COMException((e.GetType().FullName + Message));
@@ -192,14 +192,14 @@ namespace KBiHsidiBD {
         
         public object AS_GetProviderNames() {
             try {
-                return com.AS_GetProviderNames();
+                return service.AS_GetProviderNames();
             }
             catch (FaultException fe) {
                 throw new COMException(fe.Message);
             }
             catch (CommunicationException) {
                 this.InicializaServer();
-                return com.AS_GetProviderNames();
+                return service.AS_GetProviderNames();
             }
             catch (TimeoutException e) {
                 throw new COMException((e.GetType().FullName + Message));
@@ -211,14 +211,14 @@ namespace KBiHsidiBD {
         
         public object AS_GetParams(string ProviderName, ref object OwnerData) {
             try {
-                return com.AS_GetParams(ProviderName, ref OwnerData);
+                return service.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (FaultException fe) {
                 throw new COMException(fe.Message);
             }
             catch (CommunicationException) {
                 this.InicializaServer();
-                return com.AS_GetParams(ProviderName, ref OwnerData);
+                return service.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (TimeoutException e) {
                 throw new COMException((e.GetType().FullName + Message));
@@ -230,14 +230,14 @@ namespace KBiHsidiBD {
         
         public object AS_RowRequest(string ProviderName, object Row, int RequestType, ref object OwnerData) {
             try {
-                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+                return service.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (FaultException fe) {
                 throw new COMException(fe.Message);
             }
             catch (CommunicationException) {
                 this.InicializaServer();
-                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
+                return service.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (TimeoutException e) {
                 throw new COMException((e.GetType().FullName + Message));
@@ -253,7 +253,7 @@ namespace KBiHsidiBD {
         /// </summary>
         public void AS_Execute(string ProviderName, string CommandText, ref object Params, ref object OwnerData) {
             try {
-                com.AS_Execute(ProviderName, CommandText, ref Params, ref OwnerData);
+                service.AS_Execute(ProviderName, CommandText, ref Params, ref OwnerData);
             }
             catch (FaultException fe) {
                 throw new COMException(fe.Message);
@@ -276,7 +276,7 @@ namespace KBiHsidiBD {
                 this.g_data_in = p_data_in;
                 object[] p_data_inreal = ((object[])(p_data_in));
                 object[] p_data_outreal;
-                int s_ProgramLogin = com.ProgramLogin(p_data_inreal, out p_data_outreal, out p_txtError);
+                int s_ProgramLogin = service.ProgramLogin(p_data_inreal, out p_data_outreal, out p_txtError);
                 p_data_out = p_data_outreal;
                 return s_ProgramLogin;
             }
@@ -313,7 +313,7 @@ namespace KBiHsidiBD {
             }
             try {
                 object[] pDataOUTreal;
-                int s_Generic = com.Generic(pDataINreal, out pDataOUTreal);
+                int s_Generic = service.Generic(pDataINreal, out pDataOUTreal);
                 pDataOUT = pDataOUTreal;
                 return s_Generic;
             }
@@ -333,7 +333,7 @@ namespace KBiHsidiBD {
         
         public System.DateTime BuscarFechaServidor() {
             try {
-                return com.BuscarFechaServidor();
+                return service.BuscarFechaServidor();
             }
             catch (FaultException fe) {
                 throw new COMException(fe.Message);
@@ -353,7 +353,7 @@ namespace KBiHsidiBD {
         
         public void ActualizarSalidas(string pStCodProg) {
             try {
-                com.ActualizarSalidas(pStCodProg);
+                service.ActualizarSalidas(pStCodProg);
             }
             catch (FaultException fe) {
                 throw new COMException(fe.Message);
@@ -373,7 +373,7 @@ namespace KBiHsidiBD {
             try {
                 object[] pArrProgramareal = ((object[])(pArrPrograma));
                 object[] pDataOUTreal;
-                com.BuscarPathProgramaArreglo(pArrProgramareal, pStParams, pStTipUsua, pStCodUsua, out pDataOUTreal);
+                service.BuscarPathProgramaArreglo(pArrProgramareal, pStParams, pStTipUsua, pStCodUsua, out pDataOUTreal);
                 pDataOUT = pDataOUTreal;
             }
             catch (FaultException fe) {
@@ -393,7 +393,7 @@ namespace KBiHsidiBD {
         public int GenerarRMT(object pDataIN) {
             try {
                 object[] pDataINreal = ((object[])(pDataIN));
-                int s_GenerarRMT = com.GenerarRMT(pDataINreal);
+                int s_GenerarRMT = service.GenerarRMT(pDataINreal);
                 return s_GenerarRMT;
             }
             catch (FaultException fe) {
@@ -413,7 +413,7 @@ namespace KBiHsidiBD {
         public void AsignaEmpresa(object pDataIN) {
             try {
                 object[] pDataINreal = ((object[])(pDataIN));
-                com.AsignaEmpresa(pDataINreal);
+                service.AsignaEmpresa(pDataINreal);
             }
             catch (FaultException fe) {
                 throw new COMException(fe.Message);
@@ -434,7 +434,7 @@ namespace KBiHsidiBD {
             object[] pDataOUTreal;
             try {
                 pDataINreal = ((object[])(pDataIN));
-                int s_EjecutarSQL = com.EjecutarSQL(pDataINreal, out pDataOUTreal, out pStError);
+                int s_EjecutarSQL = service.EjecutarSQL(pDataINreal, out pDataOUTreal, out pStError);
                 pDataOUT = pDataOUTreal;
                 return s_EjecutarSQL;
             }
@@ -446,14 +446,14 @@ namespace KBiHsidiBD {
                 // Converts the input again for the retry. The variable was assigned inside the try
                 // block, so the compiler does not treat it as definitely assigned here.
                 pDataINreal = ((object[])(pDataIN));
-                int s_EjecutarSQL = com.EjecutarSQL(pDataINreal, out pDataOUTreal, out pStError);
+                int s_EjecutarSQL = service.EjecutarSQL(pDataINreal, out pDataOUTreal, out pStError);
                 pDataOUT = pDataOUTreal;
                 return s_EjecutarSQL;
             }
             catch (TimeoutException) {
                 this.InicializaServer();
                 pDataINreal = ((object[])(pDataIN));
-                int s_EjecutarSQL = com.EjecutarSQL(pDataINreal, out pDataOUTreal, out pStError);
+                int s_EjecutarSQL = service.EjecutarSQL(pDataINreal, out pDataOUTreal, out pStError);
                 pDataOUT = pDataOUTreal;
                 return s_EjecutarSQL;
             }
@@ -467,12 +467,12 @@ namespace KBiHsidiBD {
         /// closed normally.
         /// </summary>
         public void Dispose() {
-            if ((com != null)) {
-                if ((((IClientChannel)(com)).State == CommunicationState.Faulted)) {
-                    ((IClientChannel)(com)).Abort();
+            if ((service != null)) {
+                if ((((IClientChannel)(service)).State == CommunicationState.Faulted)) {
+                    ((IClientChannel)(service)).Abort();
                 }
                 else {
-                    ((IClientChannel)(com)).Close();
+                    ((IClientChannel)(service)).Close();
                 }
             }
         }
