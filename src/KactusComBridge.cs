@@ -76,14 +76,12 @@ namespace KBiHsidiBD {
         
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData) {
             object s_AS_ApplyUpdates;
-            object result;
             try {
                 s_AS_ApplyUpdates = service.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 // A null result is changed to DBNull so the COM client gets an empty variant.
-                result = ((s_AS_ApplyUpdates == null) 
+                return ((s_AS_ApplyUpdates == null) 
                             ? System.DBNull.Value
                             : s_AS_ApplyUpdates);
-                return result;
             }
             catch (FaultException fe) {
                 throw new COMException(fe.Message);
@@ -93,18 +91,16 @@ namespace KBiHsidiBD {
                 // leaves this catch block as it is and is not turned into a COMException.
                 this.InicializaServer();
                 s_AS_ApplyUpdates = service.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                result = ((s_AS_ApplyUpdates == null) 
+                return ((s_AS_ApplyUpdates == null) 
                             ? System.DBNull.Value
                             : s_AS_ApplyUpdates);
-                return result;
             }
             catch (TimeoutException) {
                 this.InicializaServer();
                 s_AS_ApplyUpdates = service.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                result = ((s_AS_ApplyUpdates == null) 
+                return ((s_AS_ApplyUpdates == null) 
                             ? System.DBNull.Value
                             : s_AS_ApplyUpdates);
-                return result;
             }
             catch (Exception e) {
                 throw new COMException((e.GetType().FullName + e.Message));
@@ -393,8 +389,7 @@ namespace KBiHsidiBD {
         public int GenerarRMT(object pDataIN) {
             try {
                 object[] pDataINreal = ((object[])(pDataIN));
-                int s_GenerarRMT = service.GenerarRMT(pDataINreal);
-                return s_GenerarRMT;
+                return service.GenerarRMT(pDataINreal);
             }
             catch (FaultException fe) {
                 throw new COMException(fe.Message);
